@@ -33,8 +33,10 @@ namespace UnityEngine
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             frame++;
-            foreach (MonoBehaviour b in behaviours.ToArray())
-                if (!b.started && Runs(b))
+            // Objects made by a Start start too.
+            MonoBehaviour[] fresh;
+            while ((fresh = behaviours.Where(b => !b.started && Runs(b)).ToArray()).Length > 0)
+                foreach (MonoBehaviour b in fresh)
                 {
                     b.started = true;
                     Call(b, "Start", null);
