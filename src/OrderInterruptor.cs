@@ -34,6 +34,8 @@ public class OrderInterruptor : Interruptor
             // puzzle.
             foreach (OrderInterruptor originator in activatorCheck.activators)
             {
+               // Turning every switch off restarts the order at 0.
+               originator.Deactivate();
                if (justABooleanForPuzzle)
                {
                   for(int i = 0; i < trap.transform.childCount; i++) 

@@ -99,6 +99,7 @@ public class Player : MonoBehaviour
         if (playerLevel < currentSet.setLevels.Count)
         {
             _playerLevel++;
+            UIManager.instance.UpdatePlayerLevel();
 
             Debug.Log("Level Up: " + _playerLevel);
         }

@@ -93,6 +93,18 @@ public class SpecialLazer : MonoBehaviour
          recordedDirection = true;
       }
 
+      // Every recorded actor takes the beam's damage, with the flash, once per tickDuration.
+      timer += Time.deltaTime;
+      if(timer >= tickDuration) 
+      {
+         timer = 0;
+         foreach(Actor actor in actors) 
+         {
+            actor.TakeDamage(transform.position, damage, name, 0f);
+            actor.DoFlashEffect();
+         }
+      }
+
       RaycastHit2D hit = Physics2D.Raycast(transform.position, lazerDirection, range);
       Debug.DrawRay(transform.position, lazerDirection * range);
       if (hit.collider != null)
