@@ -189,7 +189,7 @@ public class Level
 
     GameObject Bullet(string _name, int _damage, bool _fromPlayer, float _speed)
     {
-        GameObject bullet = Make(_name, prefabs, 0, 0, _fromPlayer ? "projectile" : "Untagged");
+        GameObject bullet = Make(_name, prefabs, 0, 0, _fromPlayer ? "projectile" : "EnemyProjectile");
         Add<SimpleBullet>(bullet, "damage", _damage, "comesFromPlayer", _fromPlayer, "bulletSpeed", _speed);
         Add<Rigidbody2D>(bullet);
         return Done(Collider(bullet, true, 0.3f));
