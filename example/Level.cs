@@ -94,6 +94,7 @@ public class Level
             "portraitPanel", portrait.transform, "leftSlot", left.transform, "rightSlot", right.transform, "currentWaveText", waveText);
         Done(hud);
         Done(player);
+        Done(Collider(Make("PlayableArea", null, 0, 0, "PlayableArea"), true, 40));
     }
 
     public PlayerBehaviour Thala => thala.GetComponent<PlayerBehaviour>();
@@ -110,7 +111,6 @@ public class Level
     /// </summary>
     public void Populate()
     {
-        Done(Collider(Make("PlayableArea", null, 0, 0, "PlayableArea"), true, 40));
         foreach (Vector2 at in new[] { new Vector2(18, 0), new Vector2(-18, 0), new Vector2(0, 18), new Vector2(0, -18) })
             Done(Collider(Make("Wall", null, at.x, at.y, "Collision"), false, 2));
         GameObject knight = Knight(prefabs, 0, 0), mage = Mage(prefabs, 0, 0);

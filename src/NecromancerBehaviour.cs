@@ -124,7 +124,7 @@ public class NecromancerBehaviour : Enemy
             // runs.
             try
             {
-                foreach (var summon in summonedRef)
+                foreach (var summon in summonedRef.ToArray())
                 {
                     // Minions already at zero health are only hidden. Living ones are killed, with
                     // the boss's name as the cause.
