@@ -26,12 +26,14 @@ namespace UnityEngine
         static readonly List<Routine> routines = new List<Routine>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static int frame;
+        static double clock; // summed in double, so long runs keep their frame timing
 
         // One frame: Start, FixedUpdate, physics, Update, due coroutines and Invokes, input edges cleared.
         public static void Step(float deltaTime)
         {
             Time.deltaTime = deltaTime * Time.timeScale;
-            Time.time += Time.deltaTime;
+            clock += Time.deltaTime;
+            Time.time = (float)clock;
             frame++;
             // Objects made by a Start start too.
             MonoBehaviour[] fresh;

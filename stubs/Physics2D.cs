@@ -50,7 +50,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+        static List<(Collider2D, Collider2D)> contacts = new List<(Collider2D, Collider2D)>();
         static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
 
         public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
@@ -80,7 +80,8 @@ namespace UnityEngine
                 body.transform.position += (Vector3)move;
             }
             Collider2D[] cols = Live<Collider2D>().Where(c => c.enabled).ToArray();
-            var touching = new HashSet<(Collider2D, Collider2D)>();
+            // Lists keep the messages in creation order, so a run repeats itself.
+            var touching = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < cols.Length; i++)
                 for (int j = i + 1; j < cols.Length; j++)
                 {
@@ -91,12 +92,14 @@ namespace UnityEngine
                     if ((a.centre - b.centre).magnitude < a.radius + b.radius)
                         touching.Add((a, b));
                 }
-            (Collider2D, Collider2D)[] ended = contacts.Where(p => !touching.Contains(p)).ToArray();
+            var before = new HashSet<(Collider2D, Collider2D)>(contacts);
+            var now = new HashSet<(Collider2D, Collider2D)>(touching);
+            (Collider2D, Collider2D)[] ended = contacts.Where(p => !now.Contains(p)).ToArray();
+            contacts = touching;
             foreach ((Collider2D, Collider2D) pair in touching)
-                Send(pair, contacts.Contains(pair) ? "Stay" : "Enter");
+                Send(pair, before.Contains(pair) ? "Stay" : "Enter");
             foreach ((Collider2D, Collider2D) pair in ended)
                 Send(pair, "Exit");
-            contacts = touching;
         }
 
         static void Send((Collider2D a, Collider2D b) pair, string phase)

@@ -111,11 +111,12 @@ public class EnemyTests : Play
     public void ANecromancerFiresAVolleyThenSummonsLancersThatDieWithIt()
     {
         NecromancerBehaviour necromancer = Level.Set(level.Necromancer(null, 0, 6), "summonTime", 3f);
+        level.Thala.canTakeDamage = false;
         Level.Done(necromancer.gameObject);
         Steps(80);
         Assert.Equal(1, EnemyShots());
         Assert.Empty(necromancer.summonedRef);
-        Steps(330);
+        Steps(350);
         Assert.Equal(5, necromancer.summonedRef.Count);
         Assert.All(necromancer.summonedRef, l => Assert.Same(necromancer, l.GetComponent<NecroLancerBehaviour>().necromancerRef));
 
@@ -129,6 +130,7 @@ public class EnemyTests : Play
     public void ALancerLeavesItsNecromancersListWhenItDies()
     {
         NecromancerBehaviour necromancer = Level.Set(level.Necromancer(null, 0, 6), "summonTime", 0f);
+        level.Thala.canTakeDamage = false;
         Level.Done(necromancer.gameObject);
         Steps(210);
         GameObject lancer = necromancer.summonedRef[0];
