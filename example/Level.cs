@@ -17,11 +17,11 @@ public class Level
     public readonly TextMeshProUGUI waveText;
     public readonly Item potion;
 
-    public Level(string _scene = "Level1")
+    public Level()
     {
         SceneManager.scenesInBuild.Clear();
         SceneManager.scenesInBuild.AddRange(new[] { "Menu", "Level1", "Level2", "Level3", "Lose", "Win", "Credits" });
-        SceneManager.LoadScene(_scene);
+        SceneManager.LoadScene("Level1");
 
         prefabs = new GameObject("Prefabs").transform;
         prefabs.gameObject.SetActive(false);

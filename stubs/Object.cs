@@ -320,7 +320,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform Find(string name) => children.FirstOrDefault(c => c.name == name);
-        public Vector3 up => rotation * Vector3.up;
         public void Translate(Vector3 translation) => position += rotation * translation;
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }

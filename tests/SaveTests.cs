@@ -1,18 +1,15 @@
-using System;
-using System.IO;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class SaveTests
+public class SaveTests : Play
 {
     [Fact]
-    public void CompletingLevel1MarksItPassedAndKeepsTheGoldInTheSaveFile()
+    public void CompletingLevel1MarksItPassedAndKeepsTheGoldInTheSaveFileAndOnTheHud()
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid());
-        SelectionManager.currentData = null;
-
+        Steps(1);
         SaveLoadManager.CompleteLevel1(1000);
 
         Assert.True(SelectionManager.currentData.lvl1Passed);
@@ -20,5 +17,7 @@ public class SaveTests
         SaveData loaded = SaveLoadManager.Load();
         Assert.True(loaded.lvl1Passed);
         Assert.Equal(1000, loaded.goldSaved);
+        level.Holdings.money += 5;
+        Assert.Equal("1000", GameObject.Find("Treasure").GetComponent<TextMeshProUGUI>().text);
     }
 }
