@@ -140,20 +140,23 @@ namespace UnityEngine
         void Propagate(bool active)
         {
             foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray())
-            {
-                if (active && !b.awoken)
-                {
-                    b.awoken = true;
-                    EngineLoop.Call(b, "Awake", null);
-                }
-                if (b.enabled && b.awoken)
-                    EngineLoop.Call(b, active ? "OnEnable" : "OnDisable", null);
-                if (!active)
-                    EngineLoop.StopCoroutines(b, null);
-            }
+                Activate(b, active);
             foreach (Transform child in transform.children.ToArray())
                 if (child.gameObject.activeSelf)
                     child.gameObject.Propagate(active);
+        }
+
+        static void Activate(MonoBehaviour b, bool active)
+        {
+            if (active && !b.awoken)
+            {
+                b.awoken = true;
+                EngineLoop.Call(b, "Awake", null);
+            }
+            if (b.enabled && b.awoken)
+                EngineLoop.Call(b, active ? "OnEnable" : "OnDisable", null);
+            if (!active)
+                EngineLoop.StopCoroutines(b, null);
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -165,12 +168,7 @@ namespace UnityEngine
                     AddComponent(r.type);
             Component c = Attach((Component)Activator.CreateInstance(type, true));
             if (c is MonoBehaviour b && activeInHierarchy)
-            {
-                b.awoken = true;
-                EngineLoop.Call(b, "Awake", null);
-                if (b.enabled)
-                    EngineLoop.Call(b, "OnEnable", null);
-            }
+                Activate(b, true);
             return c;
         }
 

@@ -80,6 +80,7 @@ namespace UnityEngine
                 body.transform.position += (Vector3)move;
             }
             Collider2D[] cols = Live<Collider2D>().Where(c => c.enabled).ToArray();
+            Rigidbody2D[] bodies = cols.Select(c => c.GetComponentInParent<Rigidbody2D>()).ToArray();
             // Lists keep the messages in creation order, so a run repeats itself.
             var touching = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < cols.Length; i++)
@@ -87,7 +88,7 @@ namespace UnityEngine
                 {
                     Collider2D a = cols[i], b = cols[j];
                     // One side needs a body, and colliders of the same body never touch.
-                    if (a.GetComponentInParent<Rigidbody2D>() == b.GetComponentInParent<Rigidbody2D>() || ignored.Contains((a, b)))
+                    if (bodies[i] == bodies[j] || ignored.Contains((a, b)))
                         continue;
                     if ((a.centre - b.centre).magnitude < a.radius + b.radius)
                         touching.Add((a, b));
