@@ -208,7 +208,7 @@ public class NecromancerBehaviour : Enemy
             for (int i = 0; i < 5; i++)
             {
                 // Death and the list count are rechecked before each of the five summons.
-                if (!CheckIfDead() && summonedRef.Count <= maxSummonned)
+                if (!CheckIfDead() && summonedRef.Count < maxSummonned)
                 {
                     yield return new WaitForSeconds(betweensummon);
                     // Each minion spawns within one unit of the boss.

@@ -117,7 +117,7 @@ public class EnemyTests : Play
         Assert.Equal(1, EnemyShots());
         Assert.Empty(necromancer.summonedRef);
         Steps(350);
-        Assert.Equal(5, necromancer.summonedRef.Count);
+        Assert.Equal(4, necromancer.summonedRef.Count);
         Assert.All(necromancer.summonedRef, l => Assert.Same(necromancer, l.GetComponent<NecroLancerBehaviour>().necromancerRef));
 
         GameObject[] lancers = necromancer.summonedRef.ToArray();
@@ -135,7 +135,7 @@ public class EnemyTests : Play
         Steps(210);
         GameObject lancer = necromancer.summonedRef[0];
         lancer.GetComponent<Actor>().TakeDamage(Vector3.zero, 100, "test");
-        Assert.Equal(4, necromancer.summonedRef.Count);
+        Assert.Equal(3, necromancer.summonedRef.Count);
         Assert.DoesNotContain(lancer, necromancer.summonedRef);
     }
 
