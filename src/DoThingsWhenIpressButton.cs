@@ -62,8 +62,9 @@ public class DoThingsWhenIpressButton : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.F4))
         {
-            // F4 only hides the shadow layers. No key here turns them back on.
-            GameObject.Find("ShadowLayers").SetActive(false);
+            // F4 only hides the shadow layers. No key here turns them back on, and Find misses them
+            // once hidden.
+            GameObject.Find("ShadowLayers")?.SetActive(false);
         }
 
         if (Input.GetKeyDown(KeyCode.F5))

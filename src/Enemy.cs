@@ -98,9 +98,8 @@ public class Enemy : Actor
 
         if (available > 0)
         {
-            // With int arguments the upper bound is exclusive, so the last spawn point is never
-            // picked, and with one point index 0 is always used.
-            transform.position = WaveSpawner.instance.spawnPoints[Random.Range(0, available - 1)].transform.position;
+            // With int arguments the upper bound is exclusive, so any spawn point can be picked.
+            transform.position = WaveSpawner.instance.spawnPoints[Random.Range(0, available)].transform.position;
         }
     }
 

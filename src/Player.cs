@@ -16,11 +16,11 @@ public class Player : MonoBehaviour
         }
         set
         {
-            // Negative amounts clamp to zero. Only non-negative assignments refresh the money
-            // display.
+            // Negative amounts clamp to zero. Every assignment refreshes the money display.
             if (value < 0)
             {
                 _money = 0;
+                UIManager.instance.UpdateMoneyDisplay();
             }
             else
             {

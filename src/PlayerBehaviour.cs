@@ -206,10 +206,15 @@ public class PlayerBehaviour : Actor
             temp.SetTarget(transform.Find("Aim").gameObject);
         }
         GetComponentInChildren<Renderer>().material.SetFloat(Shader.PropertyToID("_FlashAmount"), 0f);
-        // Coroutines stop when the object is disabled, so flags they would have restored are reset
-        // here.
+        // Coroutines stop when the object is disabled, so flags and collisions they would have
+        // restored are reset here.
         canTakeDamage = true;
         isImmune = false;
+        foreach (Collider2D col in colsIgnored)
+        {
+            Physics2D.IgnoreCollision(col, GetComponent<Collider2D>(), false);
+        }
+        colsIgnored.Clear();
         canRegenerateMana = true;
         canMelee = true;
         canSpecialAttack = true;
@@ -241,6 +246,7 @@ public class PlayerBehaviour : Actor
         {
             Physics2D.IgnoreCollision(col, GetComponent<Collider2D>(), false);
         }
+        colsIgnored.Clear();
         canTakeDamage = true;
         isImmune = false;
         GetComponentInChildren<Renderer>().material.SetFloat(Shader.PropertyToID("_FlashAmount"), 0f);
@@ -259,6 +265,7 @@ public class PlayerBehaviour : Actor
             mana = 0;
             health -= (remainingCost/2);
             GameManagerScript.gameManager.DoRedFlashScreen();
+            CheckIfDeadFromAttackCost();
 
         }
         // Regen pauses for 1 s after each attack. Restarting the coroutine resets that delay.
@@ -269,7 +276,7 @@ public class PlayerBehaviour : Actor
     }
     public virtual void SpecialAttack()
     {
-        if (mana > player.currentSet.setLevels[player.playerLevel - 1].specialAttack.manaConsumption)
+        if (mana >= player.currentSet.setLevels[player.playerLevel - 1].specialAttack.manaConsumption)
         {
             mana -= player.currentSet.setLevels[player.playerLevel - 1].specialAttack.manaConsumption;
         }
@@ -279,12 +286,26 @@ public class PlayerBehaviour : Actor
             mana = 0;
             health -= (remainingCost/2);
             GameManagerScript.gameManager.DoRedFlashScreen();
+            CheckIfDeadFromAttackCost();
 
         }
         canRegenerateMana = false;
         StopCoroutine("ActivateManaRegen");
         StartCoroutine("ActivateManaRegen", 1f);
 
+    }
+    // Paying with health can kill, so the death that TakeDamage plays runs here too.
+    private void CheckIfDeadFromAttackCost()
+    {
+        if (CheckIfDead())
+        {
+            Die(name);
+            sfxSource.clip = deathAudio;
+            sfxSource.Play();
+            anim.Play("Die");
+            controller.receiveInput = false;
+            Invoke("LoseTime", 3);
+        }
     }
     #region Melee Attack
 

@@ -28,6 +28,13 @@ public class PlayerTests : Play
         Assert.Equal(0, level.Thala.mana);
         Steps(20);
         Assert.InRange(level.Thala.mana, 10, 25);
+
+        level.Thala.mana = 0;
+        level.Thala.health = 5;
+        Hold(KeyCode.Mouse0, 1);
+        Assert.False(level.player.GetComponent<PlayerController>().receiveInput);
+        Steps(150);
+        Assert.Equal("Lose", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -94,6 +101,12 @@ public class PlayerTests : Play
         Assert.Equal(85, level.Thala.health);
         Steps(25);
         Assert.Equal(70, level.Thala.health);
+
+        Steps(30);
+        level.thala.SetActive(false);
+        level.thala.SetActive(true);
+        Steps(5);
+        Assert.Equal(55, level.Thala.health);
     }
 
     [Fact]
