@@ -87,8 +87,7 @@ public class MageBehaviour : Enemy
                     break;
                 default:
                     anim.Play(dieAnimation);
-                    float delay = 10f;
-                    Invoke("EraseEvidence", delay);
+                    Invoke("EraseEvidence", 10f);
                     break;
             }
 

@@ -193,7 +193,7 @@ public class PlayerBehaviour : Actor
         {
             // Speed is scaled by the acceleration curve, sampled at the controller's acceleration
             // timer.
-            transform.Translate(controller.playerDir * stats.speed * acceleration.Evaluate(controller.accelerationTimer / 1) * Time.deltaTime);
+            transform.Translate(controller.playerDir * stats.speed * acceleration.Evaluate(controller.accelerationTimer) * Time.deltaTime);
         }
     }
     private void OnEnable()

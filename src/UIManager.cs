@@ -85,8 +85,8 @@ public class UIManager : MonoBehaviour
         {
             // Float division gives a 0 to 1 fill; for example 30 health of 120 max fills a quarter
             // of the bar.
-            healthBar.fillAmount = (float)currentPlayerBehaviour.health / (float)currentPlayerBehaviour.stats.maxHealth;
-            manaBar.fillAmount = (float)currentPlayerBehaviour.mana / (float)currentPlayerBehaviour.stats.maxMana;
+            healthBar.fillAmount = (float)currentPlayerBehaviour.health / currentPlayerBehaviour.stats.maxHealth;
+            manaBar.fillAmount = (float)currentPlayerBehaviour.mana / currentPlayerBehaviour.stats.maxMana;
         }
     }
 
