@@ -23,16 +23,16 @@ public class ActivatorCheck : MonoBehaviour
 
    public void CheckForInterruptors()
    {
-      int x = 0;
+      int activeCount = 0;
       foreach (Interruptor i in activators)
       {
          if(i.active) 
          {
-            x++;
+            activeCount++;
          }
       }
       // An empty activators array satisfies this at once, giving the reward on the first check.
-      if(x == activators.Length && !rewarded) 
+      if(activeCount == activators.Length && !rewarded) 
       {
          Reward();
       }

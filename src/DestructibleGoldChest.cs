@@ -6,11 +6,11 @@ public class DestructibleGoldChest : Destructible
     {
         // Each frame, enemies that already have a target switch to this chest. Enemies without a
         // target are left alone.
-        foreach (GameObject enemies in GameObject.FindGameObjectsWithTag("Enemy"))
+        foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
         {
-            if (enemies.GetComponent<Enemy>().target != null)
+            if (enemy.GetComponent<Enemy>().target != null)
             {
-                enemies.GetComponent<Enemy>().target = this.gameObject;
+                enemy.GetComponent<Enemy>().target = this.gameObject;
             }
         }
     }

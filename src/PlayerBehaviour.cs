@@ -198,12 +198,12 @@ public class PlayerBehaviour : Actor
     }
     private void OnEnable()
     {
-        CameraFollow temp = GameObject.Find("Camera Rig").GetComponent<CameraFollow>();
+        CameraFollow cameraFollow = GameObject.Find("Camera Rig").GetComponent<CameraFollow>();
         // Retargets the camera only if it has no target or is following a player-tagged object, so
         // other targets are kept.
-        if (temp.target == null || temp.target.transform.parent.CompareTag("Player"))
+        if (cameraFollow.target == null || cameraFollow.target.transform.parent.CompareTag("Player"))
         {
-            temp.SetTarget(transform.Find("Aim").gameObject);
+            cameraFollow.SetTarget(transform.Find("Aim").gameObject);
         }
         GetComponentInChildren<Renderer>().material.SetFloat(Shader.PropertyToID("_FlashAmount"), 0f);
         // Coroutines stop when the object is disabled, so flags and collisions they would have
