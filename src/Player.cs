@@ -20,13 +20,12 @@ public class Player : MonoBehaviour
             if (value < 0)
             {
                 _money = 0;
-                UIManager.instance.UpdateMoneyDisplay();
             }
             else
             {
                 _money = value;
-                UIManager.instance.UpdateMoneyDisplay();
             }
+            UIManager.instance.UpdateMoneyDisplay();
         }
     }
     /// <summary>

@@ -56,14 +56,18 @@ public class PlayerBehaviour : Actor
             // Checked after the hurt sound so the death sound replaces it.
             if (CheckIfDead())
             {
-                sfxSource.clip = deathAudio;
-                sfxSource.Play();
-                anim.Play("Die");
-                controller.receiveInput = false;
-                // The scene change waits 3 s so the death animation can play.
-                Invoke("LoseTime", 3);
+                PlayDeath();
             }
         }
+    }
+    private void PlayDeath()
+    {
+        sfxSource.clip = deathAudio;
+        sfxSource.Play();
+        anim.Play("Die");
+        controller.receiveInput = false;
+        // The scene change waits 3 s so the death animation can play.
+        Invoke("LoseTime", 3);
     }
     private void LoseTime()
     {
@@ -210,11 +214,7 @@ public class PlayerBehaviour : Actor
         // restored are reset here.
         canTakeDamage = true;
         isImmune = false;
-        foreach (Collider2D col in colsIgnored)
-        {
-            Physics2D.IgnoreCollision(col, GetComponent<Collider2D>(), false);
-        }
-        colsIgnored.Clear();
+        RestoreIgnoredCollisions();
         canRegenerateMana = true;
         canMelee = true;
         canSpecialAttack = true;
@@ -241,15 +241,19 @@ public class PlayerBehaviour : Actor
         yield return new WaitForSeconds(immuneTime);
 
 
-        // Restores collisions with enemies that were ignored during immunity.
+        RestoreIgnoredCollisions();
+        canTakeDamage = true;
+        isImmune = false;
+        GetComponentInChildren<Renderer>().material.SetFloat(Shader.PropertyToID("_FlashAmount"), 0f);
+    }
+    // Restores collisions with enemies that were ignored during immunity.
+    private void RestoreIgnoredCollisions()
+    {
         foreach (Collider2D col in colsIgnored)
         {
             Physics2D.IgnoreCollision(col, GetComponent<Collider2D>(), false);
         }
         colsIgnored.Clear();
-        canTakeDamage = true;
-        isImmune = false;
-        GetComponentInChildren<Renderer>().material.SetFloat(Shader.PropertyToID("_FlashAmount"), 0f);
     }
     public virtual void BasicAttack() 
     {
@@ -300,11 +304,7 @@ public class PlayerBehaviour : Actor
         if (CheckIfDead())
         {
             Die(name);
-            sfxSource.clip = deathAudio;
-            sfxSource.Play();
-            anim.Play("Die");
-            controller.receiveInput = false;
-            Invoke("LoseTime", 3);
+            PlayDeath();
         }
     }
     #region Melee Attack
